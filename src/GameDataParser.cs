@@ -323,9 +323,8 @@ public class GameDataParser
              // Every block id of every word is logged while parsing.
              Debug.Log(lbInstanceId);
 
-          // The Dictionary indexer throws KeyNotFoundException for an unknown id, so the null
-          // check below does not catch a missing block.
-          letterBlockData = mLetterBlockDataStore[lbInstanceId];
+          // An unknown id leaves the block null, which the check below reports.
+          mLetterBlockDataStore.TryGetValue(lbInstanceId, out letterBlockData);
          if (letterBlockData == null)
          {
             Debug.LogError("Letter block \"" + lbInstanceId + "\" not found!");
