@@ -1,5 +1,5 @@
-// Stand-in for the SimpleJSON plug-in (the real one can't be had here), built on
-// System.Text.Json. It has only the members the game's scripts call.
+// Stand-in for the SimpleJSON plug-in (the real one can't be had here), built on System.Text.Json,
+// with only the members the game's scripts call.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,14 +10,19 @@ namespace SimpleJSON
 {
     public static class JSON
     {
-        // Returns the root node, or null when the text is empty or not JSON.
+        /// <summary>The root node, or null when the text is empty or not JSON.</summary>
         public static JSONNode Parse(string text)
         {
-            if (string.IsNullOrEmpty(text)) return null;
+            if (string.IsNullOrEmpty(text))
+            {
+                return null;
+            }
             try
             {
-                using (JsonDocument doc = JsonDocument.Parse(text))
-                    return JSONNode.FromElement(doc.RootElement);
+                using (JsonDocument document = JsonDocument.Parse(text))
+                {
+                    return JSONNode.FromElement(document.RootElement);
+                }
             }
             catch (JsonException)
             {
@@ -26,106 +31,158 @@ namespace SimpleJSON
         }
     }
 
+    /// <summary>
+    /// A missing key or index gives a node that compares equal to null yet reads as "", 0 and false;
+    /// present nodes compare by reference.
+    /// </summary>
     public abstract class JSONNode : IEnumerable<JSONNode>
     {
         public virtual JSONNode this[string key] { get { return JSONMissing.Instance; } }
         public virtual JSONNode this[int index] { get { return JSONMissing.Instance; } }
-        public virtual string Value { get { return ""; } }
+        public virtual string Value { get { return string.Empty; } }
         public virtual int Count { get { return 0; } }
         protected virtual IEnumerable<JSONNode> Children { get { return Array.Empty<JSONNode>(); } }
 
+        /// <summary>A fractional number is truncated; anything that is not a number gives 0.</summary>
         public int AsInt
         {
             get
             {
-                double d;
-                return double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out d) ? (int)d : 0;
+                double number;
+                return double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out number) ? (int)number : 0;
             }
         }
 
-        // "true"/"false" in any case; anything else reads as false.
         public bool AsBool
         {
-            get { bool b; return bool.TryParse(Value, out b) && b; }
+            get
+            {
+                bool value;
+                return bool.TryParse(Value, out value) && value;
+            }
         }
 
         public JSONArray AsArray { get { return this as JSONArray; } }
         public JSONClass AsObject { get { return this as JSONClass; } }
 
-        public IEnumerator<JSONNode> GetEnumerator() { return Children.GetEnumerator(); }
-        IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
+        public IEnumerator<JSONNode> GetEnumerator()
+        {
+            return Children.GetEnumerator();
+        }
 
-        // A real null reference and the missing node both compare equal to null;
-        // present nodes compare by reference.
-        private static bool IsNull(object o) { return o is null || o is JSONMissing; }
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+
+        private static bool IsNull(object node)
+        {
+            return node == null || node is JSONMissing;
+        }
 
         public static bool operator ==(JSONNode a, object b)
         {
-            if (IsNull(a) && IsNull(b)) return true;
-            return ReferenceEquals(a, b);
+            return (IsNull(a) && IsNull(b)) || ReferenceEquals(a, b);
         }
 
-        public static bool operator !=(JSONNode a, object b) { return !(a == b); }
-
-        public override bool Equals(object obj) { return this == obj; }
-        public override int GetHashCode() { return IsNull(this) ? 0 : base.GetHashCode(); }
-        public override string ToString() { return Value; }
-
-        internal static JSONNode FromElement(JsonElement e)
+        public static bool operator !=(JSONNode a, object b)
         {
-            switch (e.ValueKind)
+            return !(a == b);
+        }
+
+        public override bool Equals(object other)
+        {
+            return this == other;
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
+        public override string ToString()
+        {
+            return Value;
+        }
+
+        internal static JSONNode FromElement(JsonElement element)
+        {
+            switch (element.ValueKind)
             {
                 case JsonValueKind.Object:
-                    JSONClass obj = new JSONClass();
-                    foreach (JsonProperty p in e.EnumerateObject()) obj.Items[p.Name] = FromElement(p.Value);
-                    return obj;
+                    JSONClass node = new JSONClass();
+                    foreach (JsonProperty property in element.EnumerateObject())
+                    {
+                        node.items[property.Name] = FromElement(property.Value);
+                    }
+                    return node;
                 case JsonValueKind.Array:
-                    JSONArray arr = new JSONArray();
-                    foreach (JsonElement c in e.EnumerateArray()) arr.Items.Add(FromElement(c));
-                    return arr;
-                case JsonValueKind.String: return new JSONData(e.GetString());
-                case JsonValueKind.Number: return new JSONData(e.GetRawText());
-                case JsonValueKind.True: return new JSONData("true");
-                case JsonValueKind.False: return new JSONData("false");
-                default: return new JSONData(""); // JSON null
+                    JSONArray array = new JSONArray();
+                    foreach (JsonElement child in element.EnumerateArray())
+                    {
+                        array.items.Add(FromElement(child));
+                    }
+                    return array;
+                case JsonValueKind.String:
+                    return new JSONData(element.GetString());
+                case JsonValueKind.Null:
+                    return new JSONData(string.Empty);
+                default:
+                    // Numbers keep their text; true and false read as "true" and "false".
+                    return new JSONData(element.GetRawText());
             }
         }
     }
 
-    // A string, number, true/false or null value.
     public class JSONData : JSONNode
     {
-        private readonly string text;
-        public JSONData(string text) { this.text = text ?? ""; }
-        public override string Value { get { return text; } }
+        private readonly string m_Value;
+
+        public JSONData(string value)
+        {
+            m_Value = value;
+        }
+
+        public override string Value { get { return m_Value; } }
     }
 
     public class JSONArray : JSONNode
     {
-        internal readonly List<JSONNode> Items = new List<JSONNode>();
-        public override int Count { get { return Items.Count; } }
+        internal readonly List<JSONNode> items = new List<JSONNode>();
+
+        public override int Count { get { return items.Count; } }
+        protected override IEnumerable<JSONNode> Children { get { return items; } }
+
         public override JSONNode this[int index]
         {
-            get { return index >= 0 && index < Items.Count ? Items[index] : JSONMissing.Instance; }
+            get { return index >= 0 && index < items.Count ? items[index] : JSONMissing.Instance; }
         }
-        protected override IEnumerable<JSONNode> Children { get { return Items; } }
     }
 
     public class JSONClass : JSONNode
     {
-        internal readonly Dictionary<string, JSONNode> Items = new Dictionary<string, JSONNode>();
-        public override int Count { get { return Items.Count; } }
+        internal readonly Dictionary<string, JSONNode> items = new Dictionary<string, JSONNode>();
+
+        public override int Count { get { return items.Count; } }
+        protected override IEnumerable<JSONNode> Children { get { return items.Values; } }
+
         public override JSONNode this[string key]
         {
-            get { JSONNode n; return key != null && Items.TryGetValue(key, out n) ? n : JSONMissing.Instance; }
+            get
+            {
+                JSONNode node;
+                return key != null && items.TryGetValue(key, out node) ? node : JSONMissing.Instance;
+            }
         }
-        protected override IEnumerable<JSONNode> Children { get { return Items.Values; } }
     }
 
-    // What a missing key or index gives: compares == null, reads as empty.
+    /// <summary>What a missing key or index gives.</summary>
     public sealed class JSONMissing : JSONNode
     {
         internal static readonly JSONMissing Instance = new JSONMissing();
-        private JSONMissing() { }
+
+        private JSONMissing()
+        {
+        }
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for the Vectrosity line-drawing plug-in for Unity (which can't be had here): lines keep
 // their points, width, colour and end cap, and curves are computed, but nothing is rendered. Only
-// the members the game's scripts call, plus IsDrawn, IsDestroyed and HasEndCap to tell the state.
+// the members the game's scripts call, plus IsDestroyed to tell a destroyed line.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -39,7 +39,6 @@ namespace Vectrosity
             lineWidth = width;
         }
 
-        public bool IsDrawn { get; private set; }
         public bool IsDestroyed { get; private set; }
 
         /// <summary>One colour for every segment.</summary>
@@ -87,13 +86,9 @@ namespace Vectrosity
             }
         }
 
-        /// <summary>Nothing to show: the line is only marked drawn.</summary>
+        /// <summary>A renderer's work: nothing to show here.</summary>
         public void Draw()
         {
-            if (!IsDestroyed)
-            {
-                IsDrawn = true;
-            }
         }
 
         /// <summary>Destroys each line; the list itself is left as it is.</summary>
@@ -108,7 +103,6 @@ namespace Vectrosity
                 if (line != null)
                 {
                     line.IsDestroyed = true;
-                    line.IsDrawn = false;
                 }
             }
         }
@@ -121,11 +115,6 @@ namespace Vectrosity
         public static void RemoveEndCap(string name)
         {
             s_EndCaps.Remove(name);
-        }
-
-        public static bool HasEndCap(string name)
-        {
-            return s_EndCaps.Contains(name);
         }
     }
 }

@@ -20,8 +20,8 @@ namespace UnityEngine
 
     public class Texture : Object
     {
-        public virtual int width { get; set; }
-        public virtual int height { get; set; }
+        public int width { get; set; }
+        public int height { get; set; }
     }
 
     public class Texture2D : Texture
@@ -36,15 +36,12 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
 
+        /// <summary>Only the texture is kept: nothing is drawn.</summary>
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
             Sprite sprite = new Sprite();
             sprite.texture = texture;
-            sprite.rect = rect;
-            sprite.pivot = pivot;
             sprite.name = texture == null ? string.Empty : texture.name;
             return sprite;
         }
@@ -82,12 +79,13 @@ namespace UnityEngine
         private bool m_Playing;
         private float m_StartTime;
 
+        private const float DURATION = 1f;
+
         public bool loop { get; set; } = true;
-        public float duration { get; set; } = 1f;
 
         public bool isPlaying
         {
-            get { return m_Playing && (loop || Time.time - m_StartTime < duration); }
+            get { return m_Playing && (loop || Time.time - m_StartTime < DURATION); }
         }
 
         public void Play(bool withChildren = true)

@@ -64,7 +64,7 @@ namespace UnityEngine
         /// <summary>Where the stand-ins print: log lines, scene loads, sfx, movies, urls.</summary>
         public static TextWriter Output = Console.Out;
         public static float FixedStep = 1f / 30f;
-        public static int FrameCount { get; private set; }
+        private static int s_Frame;
         public static string CurrentScene { get; private set; }
 
         internal static void Print(string line)
@@ -99,7 +99,7 @@ namespace UnityEngine
             s_PendingScene = null;
             s_PendingOperation = null;
             s_Time = 0;
-            FrameCount = 0;
+            s_Frame = 0;
             CurrentScene = null;
             Time.time = 0f;
             Time.deltaTime = 0f;
@@ -198,7 +198,7 @@ namespace UnityEngine
         /// <summary>One frame: Start, Update, OnGUI, due coroutines and Invokes, end of frame, destroys, scene load.</summary>
         public static void Step()
         {
-            FrameCount++;
+            s_Frame++;
             s_Time += FixedStep;
             Time.time = (float)s_Time;
             Time.deltaTime = FixedStep;
@@ -402,7 +402,7 @@ namespace UnityEngine
                     continue;
                 }
                 coroutine.wait = current;
-                coroutine.waitFrame = FrameCount;
+                coroutine.waitFrame = s_Frame;
                 if (current is WaitForSeconds)
                 {
                     coroutine.waitUntil = s_Time + ((WaitForSeconds)current).seconds;
@@ -451,7 +451,7 @@ namespace UnityEngine
                 }
                 else
                 {
-                    ready = FrameCount > coroutine.waitFrame;
+                    ready = s_Frame > coroutine.waitFrame;
                 }
                 if (ready)
                 {

@@ -18,7 +18,6 @@ namespace UnityEngine
 
         public static Vector2 zero { get { return new Vector2(0f, 0f); } }
         public float sqrMagnitude { get { return x * x + y * y; } }
-        public float magnitude { get { return (float)Math.Sqrt(sqrMagnitude); } }
 
         public void Set(float newX, float newY)
         {
@@ -143,11 +142,6 @@ namespace UnityEngine
         private static byte ToByte(float value)
         {
             return (byte)Math.Round(Math.Min(1f, Math.Max(0f, value)) * 255f);
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
         }
     }
 
