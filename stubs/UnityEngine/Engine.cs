@@ -110,7 +110,7 @@ namespace UnityEngine
         // --- Life cycle ---
 
         /// <summary>Awake is held back until the whole build is done, so serialized fields are set first.</summary>
-        public static T Build<T>(Func<T> build)
+        internal static T Build<T>(Func<T> build)
         {
             s_Building++;
             try
@@ -479,7 +479,7 @@ namespace UnityEngine
                     i--;
                     if (!owner.destroyed)
                     {
-                        Call(owner, methodName);
+                        CallMethod(owner, methodName, null);
                     }
                 }
             }
