@@ -19,12 +19,6 @@ public class GameTests
         return (bool)Play.Field(Block(block), "m_bIsEnabled");
     }
 
-    private static void Choose(int level, int phonic)
-    {
-        GameManager.Instance.CurrentLevel = GameDataManager.Instance.GameData.LevelDataList[level];
-        GameManager.Instance.CurrentPhonic = GameManager.Instance.CurrentLevel.PhonicList[phonic];
-    }
-
     /// <summary>Waits for the blocks to come back, then drags the given ones onto the bridge.</summary>
     private static void Drop(params int[] blocks)
     {
@@ -115,7 +109,7 @@ public class GameTests
     public void TheLastGameOfAllOpensTheHairiesWithTheNugget()
     {
         Play.Start("GameScene", "game_complete_00");
-        Choose(1, 0);
+        Play.Choose(1, 0);
         Drop(0, 1, 2);
         Drop(0, 1, 2);
         Drop(0, 1, 2);
@@ -128,7 +122,7 @@ public class GameTests
     public void AWrongSpellingCrashesTheSledAndDropsTheBlocksForAnotherTry()
     {
         Play.Start("GameScene");
-        Choose(0, 1);
+        Play.Choose(0, 1);
         Drop(1, 0);
         Play.Do("wait 1.5");
         Assert.True(Play.Printed("Hairy reached fall position!"));
@@ -143,7 +137,7 @@ public class GameTests
     public void OnlyTheLastPlacedBlockCanBePickedUpAgain()
     {
         Play.Start("GameScene");
-        Choose(1, 0);
+        Play.Choose(1, 0);
         Drop(0, 1);
         Vector3 first = Block(0).transform.position;
 

@@ -11,12 +11,6 @@ public class LetterTests
         return Play.Find<LetterBlockButtonController>("Block" + index);
     }
 
-    private static void Choose(int level, int phonic)
-    {
-        GameManager.Instance.CurrentLevel = GameDataManager.Instance.GameData.LevelDataList[level];
-        GameManager.Instance.CurrentPhonic = GameManager.Instance.CurrentLevel.PhonicList[phonic];
-    }
-
     /// <summary>Drags the trace button to its line's end.</summary>
     private static void Trace(string button)
     {
@@ -76,7 +70,7 @@ public class LetterTests
     public void ThePhonicSceneShowsThePhonicsMovieThenTracingAndSkipGoesAtOnce()
     {
         Play.Start("PhonicAnimationScene");
-        Choose(1, 0);
+        Play.Choose(1, 0);
         Play.Do("wait 1.1");
         Assert.True(Play.Printed("movie: Videos/ch.mp4"));
         Assert.Equal("LetterTraceScene", Engine.CurrentScene);
@@ -90,7 +84,7 @@ public class LetterTests
     public void TracingEveryLineCompletesThePhonicSavesItAndReturnsToTheBlocks()
     {
         Play.Start("LetterTraceScene");
-        Choose(1, 0);
+        Play.Choose(1, 0);
         Play.Do("wait 6");
         List<VectorLine> drawn = (List<VectorLine>)Play.Field(Play.Find<LetterTraceRenderer>("LetterTraceRenderer"), "m_VectorLineList");
         Assert.Equal(5, drawn.Count);
@@ -116,7 +110,7 @@ public class LetterTests
     public void AnEarlyReleaseClearsTheDrawnLineAndPutsTheButtonBack()
     {
         Play.Start("LetterTraceScene");
-        Choose(0, 0);
+        Play.Choose(0, 0);
         Play.Do("wait 4");
         LetterTraceButton button = Play.Find<LetterTraceButton>("BlackButton1");
         Vector3 start = button.transform.position;

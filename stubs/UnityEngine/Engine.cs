@@ -445,10 +445,6 @@ namespace UnityEngine
                 {
                     ready = ((AsyncOperation)wait).isDone;
                 }
-                else if (wait is Coroutine)
-                {
-                    ready = ((Coroutine)wait).done;
-                }
                 else
                 {
                     ready = s_Frame > coroutine.waitFrame;
