@@ -23,11 +23,11 @@ public class FallingBlockController : MonoBehaviour
     private float m_fRotationRate   = 0f;
 
     /// <summary>
-    /// Fall speed grows by 0.5 every frame, so after StopFalling resets it to 0 the first frame
-    /// moves 0.5, then 1.0, and so on. Both rates are per frame, so fall speed depends on frame
-    /// rate.
+    /// Fall speed starts at 0, as StopFalling resets it, and grows by 0.5 every frame, so the first
+    /// frame moves 0.5, then 1.0, and so on. Both rates are per frame, so fall speed depends on
+    /// frame rate.
     /// </summary>
-    private float m_fFallingRate = 5f;
+    private float m_fFallingRate = 0f;
     private float m_fFallingDelta = 0.5f;
     #endregion
 

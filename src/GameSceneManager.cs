@@ -134,9 +134,9 @@ public class GameSceneManager : MonoBehaviour
     {
         InitialiseScenary();
 
-        // NGUI places the origin at screen centre, so half the screen height, negated, is the
-        // bottom edge. For example, a 768-pixel-high screen puts the floor at -384.
-        m_fFloorPositionY = -(Screen.height / 2);
+        // NGUI places the origin at screen centre, so half the screen height in layout pixels,
+        // negated, is the bottom edge. For example, the 1536-pixel layout puts the floor at -768.
+        m_fFloorPositionY = -(Screen.height / ScreenManager.ScreenHeightFactor / 2);
         // make the blocks stop one and a half block heights below the floor
         m_fFallingBlockStopPositionY = m_fFloorPositionY - (m_LetterBlockList[0].GetComponent<UI2DSprite>().height * 1.5f);
 
@@ -160,11 +160,12 @@ public class GameSceneManager : MonoBehaviour
     void InitialiseScenary()
     {
         LevelData levelData = GameManager.Instance.CurrentLevel;
-        // When no level is selected, the scenery falls back to the first level in the game data.
+        // When no level is selected, the first level in the game data becomes the current one, so
+        // the scenery and the words below both use it.
         if (levelData == null)
         {
             GameData gameData = GameDataManager.Instance.GameData;
-            levelData = gameData.LevelDataList[0];
+            levelData = GameManager.Instance.CurrentLevel = gameData.LevelDataList[0];
         }
 
         // set the scenary

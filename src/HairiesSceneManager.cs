@@ -85,9 +85,10 @@ public class HairiesSceneManager : MonoBehaviour
 	{
 		yield return new WaitForSeconds (m_SlideInDelay);
 		Vector3 position = m_HairyDataList [0].HairyController.gameObject.transform.localPosition + m_HairyDataList [0].HairyController.FireNugget.transform.localPosition;
-		// A hairy flipped with x scale -1 is pointed at through its nugget's local offset alone.
+		// A hairy flipped with x scale -1 mirrors its nugget's local offset.
 		if (m_HairyDataList [0].HairyController.gameObject.transform.localScale.x == -1) {
-			m_YetiHandController.PointAt(m_HairyDataList [0].HairyController.FireNugget.transform.localPosition);
+			position.x -= 2 * m_HairyDataList [0].HairyController.FireNugget.transform.localPosition.x;
+			m_YetiHandController.PointAt(position);
 		}
 		else {
 			m_YetiHandController.PointAt (position);

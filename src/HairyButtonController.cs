@@ -71,6 +71,7 @@ public class HairyButtonController : MonoBehaviour {
             return;
         }
         
+        m_bIsVisible = false;
         m_bIsHiding = true;
         // Hiding starts from the last frame of the show animation.
         m_fCurrentAnimationTime = m_ShowAnimation.duration;

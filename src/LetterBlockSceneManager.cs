@@ -220,7 +220,7 @@ public class LetterBlockSceneManager : MonoBehaviour {
                         m_HairyScreenButton.transform.parent.localPosition.y + 50));
             }
         }
-        else if(m_SaveData.IsTraceComplete(0, 1) == true) {  
+        else {  
             // point at first letter block
             m_YetiHandController.PointAt(firstButton.gameObject);
         } 

@@ -135,6 +135,9 @@ public class LetterTraceButton : MonoBehaviour
         m_Letter = letter;  // The letter is just here so we can remove the exist during LetterTraceManager::OnLineTraceComplete()
 
         SetPosition3D( m_Line.StartPoint );
+        // A button shared by several lines starts each one afresh from that line's start.
+        m_fv3OriginalPosition = this.gameObject.transform.position;
+        m_bIsLineTraceComplete = false;
 
         m_LineTraceCompleteCallback = callback;     // This was LetterTraceManager::OnLineTraceComplete()
 

@@ -49,6 +49,9 @@ public class LetterTraceManager : MonoBehaviour
     // Was LetterTraceManager.myDisabledDynamicButtonList
     private List<LetterTraceButton> m_CachedLetterTraceButtonList = null;
 
+    // The line each button of m_LetterTraceButtonList traces, in the same order
+    private List<HairyPhonics.Line> m_LetterTraceLineList = null;
+
     // Was LetterTraceManager.myLetterList
     private List<HairyPhonics.Letter> m_LetterList = null;
 
@@ -67,6 +70,7 @@ public class LetterTraceManager : MonoBehaviour
         m_LetterList              = new List<HairyPhonics.Letter>();
         m_LetterTraceButtonList   = new List<LetterTraceButton>();
         m_CachedLetterTraceButtonList    = new List<LetterTraceButton>();
+        m_LetterTraceLineList     = new List<HairyPhonics.Line>();
     }
     // Use this for initialization
     void Start () {
@@ -181,7 +185,7 @@ public class LetterTraceManager : MonoBehaviour
 
                 // The first line of each letter uses a black button and later lines a pink one;
                 // letters after the first all share the second button set, so one button object
-                // can appear several times in the list.
+                // can appear several times in the list and is set to its next line as it is enabled.
                 if( iLineIndex == 0 ) {           
                     if( iLetterIndex == 0 ) {
                         
@@ -201,6 +205,7 @@ public class LetterTraceManager : MonoBehaviour
 
                 fBtn.Initialise( fLetter, fLine, OnLineTraceComplete );
                 m_LetterTraceButtonList.Add( fBtn );
+                m_LetterTraceLineList.Add( fLine );
             }
         }
 
@@ -237,6 +242,7 @@ public class LetterTraceManager : MonoBehaviour
         // buttons that have been fully traced.
         m_CachedLetterTraceButtonList.Add( m_LetterTraceButtonList[ 0 ] );
         m_LetterTraceButtonList.RemoveAt( 0 );
+        m_LetterTraceLineList.RemoveAt( 0 );
         if( letter.LineList.Count == 0 )
             OnLetterTraceComplete( letter );
 
@@ -315,8 +321,11 @@ public class LetterTraceManager : MonoBehaviour
         yield return new WaitForSeconds( m_LetterTraceTiming.m_PauseBeforeParticles       );
         
         yield return new WaitForSeconds( m_LetterTraceTiming.m_PauseBeforeSound           );
-        if( m_LetterTraceButtonList.Count > 0 )
+        if( m_LetterTraceButtonList.Count > 0 ) {
+            // Finished letters have left m_LetterList, so its first letter holds the next line.
+            m_LetterTraceButtonList[ 0 ].Initialise( m_LetterList[ 0 ], m_LetterTraceLineList[ 0 ], OnLineTraceComplete );
             m_LetterTraceButtonList[ 0 ].Enable( true );
+        }
     }
 
     private IEnumerator PlaySuccessCoroutine() {

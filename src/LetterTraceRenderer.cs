@@ -63,7 +63,7 @@ public class LetterTraceRenderer : MonoBehaviour
         bool bCallDrawPhonemeCompleteCallback = false;
         if (m_bFadeOut)
         {
-            m_fLineAlpha--;
+            m_fLineAlpha -= LETTER_FADE_SPEED * Time.deltaTime;
             // Every line shares one colour, so the first line's colour is taken as the base and
             // only its alpha is changed.
             m_LineColour = m_VectorLineList[0].GetColor(0);
@@ -123,9 +123,9 @@ public class LetterTraceRenderer : MonoBehaviour
     /// </summary>
     private IEnumerator DrawPhonemeCoroutine(Phoneme phoneme)
     {
-        float fDelay = 0f;
         for (int nLetterIndex = 0; nLetterIndex < phoneme.NumLetters; nLetterIndex++)
         {
+            float fDelay = 0f;
             Letter currentLetter = phoneme.GetLetter(nLetterIndex);
             StartCoroutine("DrawLetter", currentLetter);
 
@@ -137,14 +137,14 @@ public class LetterTraceRenderer : MonoBehaviour
                 fDelay += fLineDelay;
             }
 
-            // fDelay is never reset, so each wait includes the time of every earlier letter plus
-            // one extra second per letter.
+            // Each letter waits for its own lines plus one extra second.
             fDelay += 1;
             yield return new WaitForSeconds(fDelay);
         }
 
         // Setting this flag hands control to Update, which fades the lines and then invokes the
         // completion callback.
+        m_fLineAlpha = 1f;
         m_bFadeOut = true;
 		int randomIndex = Random.Range(0, randomHairySounds.Length - 1);
     }

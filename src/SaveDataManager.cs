@@ -70,13 +70,12 @@ public class SaveDataManager : MonoSingleton<SaveDataManager>
         m_SaveData.Save();
     }
     /// <summary>
-    /// Despite its name, the loop covers every level, including the last one. Every setter calls
-    /// Save, so this writes to storage many times.
+    /// Every setter calls Save, so this writes to storage many times.
     /// </summary>
     public void CompleteAllButLastLevel()
     {
         int nNumLevels = GameDataManager.Instance.GameData.NumLevels;
-        for (int i = 0; i < nNumLevels; i++)
+        for (int i = 0; i < nNumLevels - 1; i++)
         {
             m_SaveData.UnlockTraceActivity(i);
             for (int j = 0; j < m_SaveData.GetNumTraceActivities(i); j++)

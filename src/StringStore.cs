@@ -13,15 +13,15 @@ public class StringStore : MonoBehaviour
         {
             if (instance == null)
             {
-                // A StringStore placed in the scene is reused; one made here is initialised at
-                // once because it is created with no caller waiting for Start.
+                // A StringStore placed in the scene is reused, else one is made here; either is
+                // initialised at once, as a caller may ask for a string before its Start runs.
                 instance = FindObjectOfType(typeof(StringStore)) as StringStore;
 
                 if (instance == null)
                 {
                     instance = new GameObject("StringStore", typeof(StringStore)).GetComponent(typeof(StringStore)) as StringStore;
-                    instance.Initialise();
                 }
+                instance.Initialise();
             }
             return instance;
         }

@@ -19,8 +19,8 @@ public static class User
 	}
 
     /// <summary>
-    /// Counts folders, not users: GetDirectories returns full paths, so the comparison with the
-    /// bare UserId holds for every folder.
+    /// Counts the user folders other than this user's; GetDirectories returns full paths, so each
+    /// folder's name is compared with UserId.
     /// </summary>
     public static int Index
     {
@@ -30,7 +30,7 @@ public static class User
             int i=0;
             foreach(string folder in Directory.GetDirectories(dataFolder))
             {
-                if (folder != UserId)
+                if (Path.GetFileName(folder) != UserId)
                 {
                     i++;
                 }

@@ -73,9 +73,8 @@ public class YetiHandController : MonoBehaviour
    //---------------------------------------------------------------------------
     private void SetStartPoint(Vector3 fv3StartPoint)
     {
-        // Depth is taken from the world position while x and y are passed in as they are, so
-        // callers must mix local coordinates carefully.
-        fv3StartPoint.z = gameObject.transform.position.z;
+        // The tween moves the local position, so the hand keeps its own local depth.
+        fv3StartPoint.z = gameObject.transform.localPosition.z;
         m_fv3StartPoint = fv3StartPoint;
         m_TweenPosition.from = fv3StartPoint;
     }
@@ -83,7 +82,7 @@ public class YetiHandController : MonoBehaviour
    //---------------------------------------------------------------------------
     private void SetEndPoint(Vector3 fv3EndPoint)
     {
-        fv3EndPoint.z = gameObject.transform.position.z;
+        fv3EndPoint.z = gameObject.transform.localPosition.z;
         m_fv3EndPoint = fv3EndPoint;
         m_TweenPosition.to = fv3EndPoint;
     }
@@ -143,8 +142,9 @@ public class YetiHandController : MonoBehaviour
 
       //-------------------
       m_TweenPosition.gameObject.SetActive(true);
-      // Plays from 'from' to 'to' as set above; the tween is not reset to its beginning here as it
-      // is in SlideOutCoroutine.
+      // Reset is needed here, as in SlideOutCoroutine, because an earlier slide may have ended the
+      // tween at its 'to' point.
+      m_TweenPosition.ResetToBeginning();
       m_TweenPosition.PlayForward(); 
    }
 
@@ -225,9 +225,8 @@ public class YetiHandController : MonoBehaviour
    public void RemoveAnimationCallbacks()
    {
         List<EventDelegate> eventDelegates = m_TweenPosition.onFinished;
-        // Removing items while walking forward by index can skip entries when RemoveOnFinished
-        // shrinks this same list.
-        for (int i = 0; i < eventDelegates.Count; ++i)
+        // Walks backwards, since RemoveOnFinished shrinks this same list.
+        for (int i = eventDelegates.Count - 1; i >= 0; --i)
         {
             m_TweenPosition.RemoveOnFinished(eventDelegates[i]);
         }
@@ -269,10 +268,10 @@ public class YetiHandController : MonoBehaviour
          fRotation = 180.0f - fRotation;
       }
 
-      // Mathf.Sin takes radians but fRotation is in degrees, so the offset direction depends on
-      // that value read as radians; the distance is always the texture width.
-      float fx = Mathf.Sin(fRotation) * m_Sprite.mainTexture.width;
-      float fy = Mathf.Cos(fRotation) * m_Sprite.mainTexture.width;
+      // fRotation is in degrees and Mathf.Sin takes radians; the distance is always the texture
+      // width.
+      float fx = Mathf.Sin(fRotation * Mathf.Deg2Rad) * m_Sprite.mainTexture.width;
+      float fy = Mathf.Cos(fRotation * Mathf.Deg2Rad) * m_Sprite.mainTexture.width;
       if(bRotationIsGreaterThanNinety == true)
       {
          fx = -fx;

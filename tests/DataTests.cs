@@ -14,13 +14,6 @@ public class DataTests
         + "\"phonics\":[{\"name\":\"a\",\"letter_block_index\":0,\"letter_trace_filename\":\"a\"}],"
         + "\"words\":[{\"word\":\"a\",\"image\":\"i\",\"sound_id\":\"w\",\"letter_blocks\":[\"lb_a\"]}]}]}";
 
-    private static void WriteResource(string path, string text)
-    {
-        string file = Path.Combine(Resources.root, path);
-        Directory.CreateDirectory(Path.GetDirectoryName(file));
-        File.WriteAllText(file, text);
-    }
-
     [Fact]
     public void GameDataManagerLoadsTheShippedLevelsPhonicsAndWords()
     {
@@ -46,8 +39,8 @@ public class DataTests
     {
         Play.Reset();
         Resources.root = Play.Temp();
-        WriteResource("blocks.json", "{\"letter_blocks\":[{\"letter_block_id\":\"lb_a\",\"name\":\"a\",\"image\":\"i\",\"highlighted_image\":\"h\",\"sound_id\":\"a\"}]}");
-        WriteResource("game.json", cut.Length > 0 ? data.Replace(cut, replacement) : data);
+        Play.WriteResource("blocks.json", "{\"letter_blocks\":[{\"letter_block_id\":\"lb_a\",\"name\":\"a\",\"image\":\"i\",\"highlighted_image\":\"h\",\"sound_id\":\"a\"}]}");
+        Play.WriteResource("game.json", cut.Length > 0 ? data.Replace(cut, replacement) : data);
         Dictionary<string, LetterBlockData> blocks = new Dictionary<string, LetterBlockData>();
         Assert.True(new LetterBlockDataParser("blocks", blocks).Parse());
 
@@ -72,13 +65,15 @@ public class DataTests
     }
 
     [Fact]
-    public void UnlockAllLevelsMarksEveryLevelAndResetLeavesOnlyLevelZerosTracing()
+    public void UnlockAllLevelsCompletesAllButTheLastLevelAndResetLeavesOnlyLevelZerosTracing()
     {
         Play.Reset();
         SaveDataManager manager = SaveDataManager.Instance;
         manager.UnlockAllLevels();
-        Assert.True(manager.IsEveryGameComplete());
-        Assert.True(manager.SaveData.AreAllTraceActivitiesComplete(1) && manager.SaveData.IsGameUnlocked(1));
+        Assert.True(manager.SaveData.IsGameComplete(0) && manager.SaveData.AreAllTraceActivitiesComplete(0));
+        Assert.False(manager.IsEveryGameComplete());
+        Assert.False(manager.SaveData.AreAllTraceActivitiesComplete(1));
+        Assert.True(manager.SaveData.IsTraceUnlocked(1) && manager.SaveData.IsGameUnlocked(1));
 
         manager.Reset();
 
@@ -101,6 +96,7 @@ public class DataTests
         Assert.True(File.Exists(Path.Combine(Play.SaveDir, "ann", "UserData.xml")));
         Assert.Equal("ann", User.UserId);
         Assert.True(User.GetBool("trace_complete_00_00"));
+        Assert.Equal(0, User.Index);
     }
 
     [Fact]
@@ -138,13 +134,19 @@ public class DataTests
     {
         Play.Reset();
         Resources.root = Play.Temp();
-        WriteResource("Strings.txt", "// note: a comment\ntitle: Hello<nl>World\ntitle: Again\nurl: http://site\nhelp: one\nhelp01: two\nhelp02: three\nhelp04: five\n");
+        Play.WriteResource("Strings.txt", "// note: a comment\ntitle: Hello<nl>World\ntitle: Again\nurl: http://site\nhelp: one\nhelp01: two\nhelp02: three\nhelp04: five\n");
         StringStore store = StringStore.Instance;
 
         Assert.Equal("Hello" + Environment.NewLine + "World", store.GetString("title"));
         Assert.Equal("http", store.GetString("url"));
         Assert.Equal(new[] { "one", "two", "three" }, store.GetStrings("help"));
         Assert.Equal(string.Empty, store.GetString("// note"));
+
+        // One placed in the scene serves strings before its Start has run.
+        UnityEngine.Object.Destroy(store.gameObject);
+        Engine.Step();
+        new GameObject("Strings", typeof(StringStore));
+        Assert.Equal("http", StringStore.Instance.GetString("url"));
     }
 
     [Fact]
@@ -193,7 +195,7 @@ public class DataTests
     {
         Play.Reset();
         Resources.root = Play.Temp();
-        WriteResource("trace.json", "[[[{\"line\":[0,0,10,20]},{\"bezier\":[10,20,1,2,3,4,5,6]}],[{\"line\":[0,0,10]}]]]");
+        Play.WriteResource("trace.json", "[[[{\"line\":[0,0,10,20]},{\"bezier\":[10,20,1,2,3,4,5,6]}],[{\"line\":[0,0,10]}]]]");
         Phoneme phoneme = new Phoneme("x");
 
         Assert.True(new LetterTraceParser().Parse("trace", phoneme));

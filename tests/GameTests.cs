@@ -37,6 +37,10 @@ public class GameTests
         Assert.True(Play.Shown("FireNugget0"));
         Assert.False(Play.Shown("FireNugget1"));
         Assert.True(Play.Shown("YetiHand"));
+        // The hand slides in its sprite's width at the (1, 2) slope, mirrored for a nugget left of centre.
+        TweenPosition slide = Play.Find<TweenPosition>("YetiHand");
+        Assert.Equal(-600 / System.Math.Sqrt(5), (slide.to - slide.from).x, 2);
+        Assert.Equal(300 / System.Math.Sqrt(5), (slide.to - slide.from).y, 2);
 
         Play.Do("tap Hairy0");
         Assert.True(Play.Printed("sfx: block_break"));
@@ -103,6 +107,17 @@ public class GameTests
         Assert.True(Play.Saved("game_00"));
         Assert.True(Play.Saved("trace_01"));
         Assert.False(Play.Saved("game_complete_01"));
+    }
+
+    [Fact]
+    public void TheGameStartsOnTheFirstLevelWhenNoneIsChosen()
+    {
+        Play.Start("GameScene");
+        // Unity sets no order between the scene's Start methods: here the game's runs first.
+        Play.Find<ScoreManager>("GameSceneManager").enabled = false;
+        Play.Do("wait 1.5");
+        Assert.Equal(0, GameManager.Instance.CurrentLevel.LevelIndex);
+        Assert.True(Play.Printed("sfx: word_at"));
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using Vectrosity;
 using Xunit;
@@ -67,6 +68,28 @@ public class LetterTests
     }
 
     [Fact]
+    public void ANewPlayersYetiPointsAtTheFirstBlockOnceAndSlidesOut()
+    {
+        Play.Start("LetterBlockScene");
+        Play.Do("wait 0.1");
+        Assert.True(Play.Shown("YetiHand"));
+        YetiHandController hand = Play.Find<YetiHandController>("YetiHand");
+        TweenPosition slide = hand.GetComponent<TweenPosition>();
+        Assert.Equal(Block(0).transform.localPosition, slide.to);
+        int touched = 0;
+        slide.onFinished.Add(new EventDelegate(() => touched++));
+
+        Play.Do("wait 3");
+        Assert.Empty(slide.onFinished);
+        Assert.Equal(1, touched);
+
+        // Pointing again slides in from the start, after the last slide ended.
+        hand.PointAt(Vector3.zero);
+        Engine.Step();
+        Assert.NotEqual(Vector3.zero, hand.transform.localPosition);
+    }
+
+    [Fact]
     public void ThePhonicSceneShowsThePhonicsMovieThenTracingAndSkipGoesAtOnce()
     {
         Play.Start("PhonicAnimationScene");
@@ -85,8 +108,12 @@ public class LetterTests
     {
         Play.Start("LetterTraceScene");
         Play.Choose(1, 0);
-        Play.Do("wait 6");
-        List<VectorLine> drawn = (List<VectorLine>)Play.Field(Play.Find<LetterTraceRenderer>("LetterTraceRenderer"), "m_VectorLineList");
+        LetterTraceRenderer renderer = Play.Find<LetterTraceRenderer>("LetterTraceRenderer");
+        Play.WaitUntil(() => (bool)Play.Field(renderer, "m_bFadeOut"));
+        Engine.Step();
+        List<VectorLine> drawn = (List<VectorLine>)Play.Field(renderer, "m_VectorLineList");
+        Assert.InRange(drawn[0].GetColor(0).a, 1, 254);
+        Play.Do("wait 1.5");
         Assert.Equal(5, drawn.Count);
         Assert.Equal(0, drawn[0].GetColor(0).a);
         LetterTraceButton first = Play.Find<LetterTraceButton>("BlackButton1");
@@ -104,6 +131,33 @@ public class LetterTests
 
         Play.Do("wait 2");
         Assert.Equal("LetterBlockScene", Engine.CurrentScene);
+    }
+
+    [Fact]
+    public void EveryLetterOfAThreeLetterPhonemeIsTracedOnTheSharedButtons()
+    {
+        Play.Start("LetterTraceScene");
+        Play.Choose(0, 0);
+        string shipped = Resources.root;
+        Resources.root = Play.Temp();
+        Play.WriteResource("Data/LetterTracingData/1.1/t.json",
+            "[[[{\"line\":[-300,0,-300,200]}]],[[{\"line\":[0,0,0,200]}]],[[{\"line\":[300,0,300,200]}]]]");
+        Directory.CreateDirectory(Path.Combine(Resources.root, "Textures/LetterTrace/Activities"));
+        File.Copy(Path.Combine(shipped, "Textures/LetterTrace/Activities/t.png"), Path.Combine(Resources.root, "Textures/LetterTrace/Activities/t.png"));
+        Play.SetField(Play.Find<LetterTraceManager>("LetterTraceManager"), "randomEndTraceSounds",
+            new[] { AudioClip.Create("laugh_1", 1, 1, 1, false), AudioClip.Create("laugh_2", 1, 1, 1, false), AudioClip.Create("laugh_3", 1, 1, 1, false) });
+        Play.Do("wait 7");
+
+        Trace("BlackButton1");
+        LetterTraceButton shared = Play.Find<LetterTraceButton>("BlackButton2");
+        for (int letter = 1; letter < 3; letter++)
+        {
+            // An early release puts the shared button back on this letter's line.
+            Play.Do("drag BlackButton2 0 0");
+            Assert.Equal((Vector3)shared.Line.StartPoint, shared.transform.position);
+            Trace("BlackButton2");
+        }
+        Assert.True(Play.Printed("Phoneme complete!"));
     }
 
     [Fact]
