@@ -418,7 +418,7 @@ public class GameSceneManager : MonoBehaviour
             if (
                 (GameManager.Instance.CurrentPhonic == firstPhonicData) &&
                 (m_nCurrentWordIndex == 0) &&
-                (MonoSingleton<SaveDataManager>.Instance.SaveData.IsGameComplete(0) == false)
+                (SaveDataManager.Instance.SaveData.IsGameComplete(0) == false)
                 )
             {
                 m_eGameState = EGameState.BlockDemo;
@@ -975,23 +975,23 @@ public class GameSceneManager : MonoBehaviour
     /// </summary>
     void OnPhonicComplete()
     {
-        MonoSingleton<SaveDataManager>.Instance.SaveData.SetGameActivityComplete(GameManager.Instance.CurrentLevel.LevelIndex);  
-        MonoSingleton<SaveDataManager>.Instance.SaveData.UnlockGameActivity(GameManager.Instance.CurrentLevel.LevelIndex);
+        SaveDataManager.Instance.SaveData.SetGameActivityComplete(GameManager.Instance.CurrentLevel.LevelIndex);  
+        SaveDataManager.Instance.SaveData.UnlockGameActivity(GameManager.Instance.CurrentLevel.LevelIndex);
 
-        HairyPhonicsSaveData oldSaveData = MonoSingleton<SaveDataManager>.Instance.SaveData;
+        HairyPhonicsSaveData oldSaveData = SaveDataManager.Instance.SaveData;
 
         LevelData nextLevel = GameManager.Instance.NextLevel;
         if (nextLevel != null)
         {
-            MonoSingleton<SaveDataManager>.Instance.SaveData.UnlockTraceActivity(nextLevel.LevelIndex);
+            SaveDataManager.Instance.SaveData.UnlockTraceActivity(nextLevel.LevelIndex);
             // CurrentLevel becomes the next level before the scene loads, so that scene opens on
             // it.
             GameManager.Instance.CurrentLevel = nextLevel;
-            MonoSingleton<SaveDataManager>.Instance.LevelToUnlock = nextLevel.LevelIndex;
+            SaveDataManager.Instance.LevelToUnlock = nextLevel.LevelIndex;
         }
 
         // check to see if all activities are complete
-        if(MonoSingleton<SaveDataManager>.Instance.IsEveryGameComplete())
+        if(SaveDataManager.Instance.IsEveryGameComplete())
         {
             GameManager.Instance.IsGameWon = true;
             LevelLoader.LoadLevel(m_HairiesScreenName);

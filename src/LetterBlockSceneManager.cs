@@ -56,7 +56,7 @@ public class LetterBlockSceneManager : MonoBehaviour {
     
     void Awake()
     {
-        m_SaveData = MonoSingleton<SaveDataManager>.Instance.SaveData;
+        m_SaveData = SaveDataManager.Instance.SaveData;
         m_GameDataManager = GameDataManager.Instance;
                
         m_YetiHandController.Hide();
@@ -151,8 +151,8 @@ public class LetterBlockSceneManager : MonoBehaviour {
                 if(bTraceUnlocked == true)
                 {
 					
-                    if(MonoSingleton<SaveDataManager>.Instance.SaveData.IsTraceUnlocked(i) == true
-                        && MonoSingleton<SaveDataManager>.Instance.SaveData.IsTraceComplete(i, j) == true) {
+                    if(SaveDataManager.Instance.SaveData.IsTraceUnlocked(i) == true
+                        && SaveDataManager.Instance.SaveData.IsTraceComplete(i, j) == true) {
 						letterBlockButton.SetUnlocked();
 					} else {
 						// mark new as something to look at
@@ -173,8 +173,8 @@ public class LetterBlockSceneManager : MonoBehaviour {
         // hack to fix issue where we see hairy portal when it shouldn't be there        
         for(int i = 0; i < GameDataManager.Instance.GameData.NumLevels; i++) {
             
-            if(MonoSingleton<SaveDataManager>.Instance.SaveData.AreAllTraceActivitiesComplete(i) == true
-               && MonoSingleton<SaveDataManager>.Instance.SaveData.IsGameUnlocked(i) == false) {
+            if(SaveDataManager.Instance.SaveData.AreAllTraceActivitiesComplete(i) == true
+               && SaveDataManager.Instance.SaveData.IsGameUnlocked(i) == false) {
                 
                 gameIsUnlocked = true;
                 break;
@@ -201,8 +201,8 @@ public class LetterBlockSceneManager : MonoBehaviour {
             
             for(int i = 0; i < GameDataManager.Instance.GameData.NumLevels; i++) {
                 
-                if(MonoSingleton<SaveDataManager>.Instance.SaveData.AreAllTraceActivitiesComplete(i) == true
-                   && MonoSingleton<SaveDataManager>.Instance.SaveData.IsGameUnlocked(i) == false) {
+                if(SaveDataManager.Instance.SaveData.AreAllTraceActivitiesComplete(i) == true
+                   && SaveDataManager.Instance.SaveData.IsGameUnlocked(i) == false) {
                     
                     bAnyGameUnlocked = true;
                     break;
@@ -260,8 +260,8 @@ public class LetterBlockSceneManager : MonoBehaviour {
     public void OnLetterBlockPressed(LetterBlockButtonController button) {
         // Check enabled
         if(button.IsEnabled == true) {
-			MonoSingleton<GameManager>.Instance.CurrentLevel = button.LevelData;
-            MonoSingleton<GameManager>.Instance.CurrentPhonic = button.PhonicData;            
+			GameManager.Instance.CurrentLevel = button.LevelData;
+            GameManager.Instance.CurrentPhonic = button.PhonicData;            
             m_HairyScreenButton.Hide();
 			// Started by name so it could be stopped by name; the button is passed as an object.
 			StartCoroutine ("LetterBlockPressedCoroutine", button);
@@ -283,12 +283,12 @@ public class LetterBlockSceneManager : MonoBehaviour {
 		
 		lbbc.Select();
 		
-		Debug.Log("play" + MonoSingleton<GameManager>.Instance.CurrentPhonic.PhonicName);
-        SoundManager.PlaySFX(MonoSingleton<GameManager>.Instance.CurrentPhonic.PhonicName, false, 0f, float.MaxValue, float.MaxValue, new Vector3(), null, SoundDuckingSetting.DoNotDuck, 0f, 1.0f);
+		Debug.Log("play" + GameManager.Instance.CurrentPhonic.PhonicName);
+        SoundManager.PlaySFX(GameManager.Instance.CurrentPhonic.PhonicName, false, 0f, float.MaxValue, float.MaxValue, new Vector3(), null, SoundDuckingSetting.DoNotDuck, 0f, 1.0f);
 		// Waits so the phonic sound can play before the video starts.
 		yield return new WaitForSeconds (m_LetterTraceDelay);
 		
-        string videoPath = "Videos/" + MonoSingleton<GameManager>.Instance.CurrentPhonic.PhonicName + ".mp4";
+        string videoPath = "Videos/" + GameManager.Instance.CurrentPhonic.PhonicName + ".mp4";
         // Blocks until the movie ends on handheld platforms, so the scene load starts after it.
         Handheld.PlayFullScreenMovie(videoPath, Color.black, FullScreenMovieControlMode.Hidden, FullScreenMovieScalingMode.AspectFit );       
         

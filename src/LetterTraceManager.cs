@@ -101,7 +101,7 @@ public class LetterTraceManager : MonoBehaviour
         Phoneme phoneme = new Phoneme(phonicName);
 
         // Apply a background
-        string traceableBackgroundToLoad = m_TraceActivityGuidelinesPath + MonoSingleton<GameManager>.Instance.CurrentPhonic.TraceFileName;
+        string traceableBackgroundToLoad = m_TraceActivityGuidelinesPath + GameManager.Instance.CurrentPhonic.TraceFileName;
 
         // The texture is set before the sprite in order to get lines that are aligned.
         Texture2D texture = Resources.Load(traceableBackgroundToLoad) as Texture2D;
@@ -125,7 +125,7 @@ public class LetterTraceManager : MonoBehaviour
 
         // Was LetterTraceManager.CallParse()
         // Parse activity
-        if (m_LetterTraceParser.Parse(m_LetterTraceActivityPath + MonoSingleton<GameManager>.Instance.CurrentPhonic.TraceFileName, phoneme))
+        if (m_LetterTraceParser.Parse(m_LetterTraceActivityPath + GameManager.Instance.CurrentPhonic.TraceFileName, phoneme))
         {
             // Initialise the renderer with phoneme data
             m_LetterTraceRenderer.InitialisePhoneme(phoneme);
@@ -138,7 +138,7 @@ public class LetterTraceManager : MonoBehaviour
     {
         // Get phonic name
         // Was LetterTraceManager.Start() - final lines
-        PhonicData currentPhonic = MonoSingleton<GameManager>.Instance.CurrentPhonic;
+        PhonicData currentPhonic = GameManager.Instance.CurrentPhonic;
         if (currentPhonic == null)
             Debug.LogError("no data for this phonic");
 
@@ -286,12 +286,12 @@ public class LetterTraceManager : MonoBehaviour
 
         // Save progress
 
-        if (MonoSingleton<GameManager>.Instance.CurrentLevel == null)
+        if (GameManager.Instance.CurrentLevel == null)
         {
-            MonoSingleton<GameManager>.Instance.CurrentLevel = GameDataManager.Instance.GameData.LevelDataList[0];
+            GameManager.Instance.CurrentLevel = GameDataManager.Instance.GameData.LevelDataList[0];
         }
 
-        MonoSingleton<SaveDataManager>.Instance.SaveData.SetTraceActivityComplete(MonoSingleton<GameManager>.Instance.CurrentLevel.LevelIndex, MonoSingleton<GameManager>.Instance.CurrentPhonic.PhonicIndex);
+        SaveDataManager.Instance.SaveData.SetTraceActivityComplete(GameManager.Instance.CurrentLevel.LevelIndex, GameManager.Instance.CurrentPhonic.PhonicIndex);
 
         // The ABC button is hidden so the player cannot leave while the success sequence plays.
         m_ABCButton.SetActive( false );

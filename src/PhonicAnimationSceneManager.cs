@@ -12,7 +12,7 @@ public class PhonicAnimationSceneManager : MonoBehaviour {
         try
 		{
 			string videoPath;
-	        videoPath = "Videos/" + MonoSingleton<GameManager>.Instance.CurrentPhonic.PhonicName + ".mp4";
+	        videoPath = "Videos/" + GameManager.Instance.CurrentPhonic.PhonicName + ".mp4";
 	
 	        Handheld.PlayFullScreenMovie(videoPath, Color.black, FullScreenMovieControlMode.Hidden, FullScreenMovieScalingMode.AspectFit );
 		}
