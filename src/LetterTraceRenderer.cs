@@ -138,7 +138,7 @@ public class LetterTraceRenderer : MonoBehaviour
             }
 
             // Each letter waits for its own lines plus one extra second.
-            fDelay += 1;
+            fDelay += LETTER_DELAY;
             yield return new WaitForSeconds(fDelay);
         }
 

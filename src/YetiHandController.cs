@@ -120,7 +120,7 @@ public class YetiHandController : MonoBehaviour
       //-------------------
       float fAngle = Mathf.Atan2(fy, fx);
       // Radians to degrees; e.g. translation (1,2) gives atan2(2,1)=1.107 rad, about 63.4 degrees.
-      fAngle = fAngle * 57.29578f;
+      fAngle = fAngle * Mathf.Rad2Deg;
       Quaternion quat = Quaternion.Euler(new Vector3(0.0f, 0.0f, fAngle));
       //---------------
       fv3StartPoint = GetSlideOutPosition(fv3EndPoint, fAngle);
