@@ -544,7 +544,6 @@ public class GameSceneManager : MonoBehaviour
         }
 
 
-        UI2DSprite leftBookendCollider = leftBookendGO.GetComponent<UI2DSprite>();
         // These are cached for the sled path and for GetSnapToPosition, so this method must run
         // before both.
         m_fLeftBookendPositionX = (int)(leftBookendGO.transform.localPosition.x);
@@ -977,8 +976,6 @@ public class GameSceneManager : MonoBehaviour
     {
         SaveDataManager.Instance.SaveData.SetGameActivityComplete(GameManager.Instance.CurrentLevel.LevelIndex);  
         SaveDataManager.Instance.SaveData.UnlockGameActivity(GameManager.Instance.CurrentLevel.LevelIndex);
-
-        HairyPhonicsSaveData oldSaveData = SaveDataManager.Instance.SaveData;
 
         LevelData nextLevel = GameManager.Instance.NextLevel;
         if (nextLevel != null)

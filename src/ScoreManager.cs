@@ -78,8 +78,6 @@ public class ScoreManager : MonoBehaviour
 
     private void InitialiseStars()
     {
-		int nLevelIndex = GameManager.Instance.CurrentLevel.LevelIndex;
-
 		for (int nStarIndex = 0; nStarIndex < m_nNumStars; ++nStarIndex)
         {
             ShowStar(nStarIndex, false);
