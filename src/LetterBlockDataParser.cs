@@ -53,17 +53,17 @@ public class LetterBlockDataParser
          Debug.LogError("Unable to find \"letter_blocks\" node!");
          return false;
       }
-      SimpleJSON.JSONArray letterBlockteNode = jsonNode.AsArray;
-      if (letterBlockteNode == null)
+      SimpleJSON.JSONArray letterBlocksNode = jsonNode.AsArray;
+      if (letterBlocksNode == null)
       {
          Debug.LogError("Array not found!");
          return false;
       }
 
-      for(int i = 0; i < letterBlockteNode.Count; i++)
+      for(int i = 0; i < letterBlocksNode.Count; i++)
       {
          // Parsing stops at the first bad block; blocks already parsed stay in the shared store.
-         if (ParseLetterBlock(letterBlockteNode[i]) == false)
+         if (ParseLetterBlock(letterBlocksNode[i]) == false)
             return false;
       }
 
