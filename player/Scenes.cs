@@ -120,7 +120,7 @@ public static partial class Scenes
     {
         LetterBlockSceneManager manager = Obj("LetterBlockSceneManager").AddComponent<LetterBlockSceneManager>();
 
-        GameObject table = Obj("Table", null, 0f, 200f);
+        GameObject table = Obj("Table", null, 0f, 0f);
         table.AddComponent<UITable>();
         for (int i = 0; i < NUM_LETTER_BLOCKS; i++)
         {

@@ -75,7 +75,7 @@ public class LetterTests
         Assert.True(Play.Shown("YetiHand"));
         YetiHandController hand = Play.Find<YetiHandController>("YetiHand");
         TweenPosition slide = hand.GetComponent<TweenPosition>();
-        Assert.Equal(Block(0).transform.localPosition, slide.to);
+        Assert.Equal(Block(0).transform.position, slide.to);
         int touched = 0;
         slide.onFinished.Add(new EventDelegate(() => touched++));
 
