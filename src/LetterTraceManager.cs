@@ -98,6 +98,7 @@ public class LetterTraceManager : MonoBehaviour
         }
         
         string phonicName = GetPhonicName();
+        Phoneme phoneme = new Phoneme(phonicName);
 
         // Apply a background
         string traceableBackgroundToLoad = m_TraceActivityGuidelinesPath + GameManager.Instance.CurrentPhonic.TraceFileName;
